@@ -7,14 +7,9 @@ namespace SciFi
     /// Holds position, size and lines for RenderTextBox and FrameTextBox. An xloc or yloc of -1
     /// must be replaced before drawing.
     /// </summary>
-    public class SpecTextBox
+    public partial class SpecTextBox
     {
         //A UI element for a text box
-        public int xloc, yloc; //x and y location of text box
-        public int width, height; //width and height of the text box
-        public int currentoutputline; //The index of the last line of the box where text can be written starting at zero from the top of the screen downwards
-        public int currentbottomline; //This is the line index of the most recently added content
-        public string[] content; //Array of strings representing the lines that were passed in
         public bool dirty; //Dirty indicates that the lines array is not formatted for the length of the text box yet
         public SpecTextBox() {
             //Call before a you do any operations on a text box

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace SciFi
 {
-    public class SpecTextBox
+    public partial class SpecTextBox
     {
 
         public int totallines;

@@ -10,7 +10,7 @@ namespace SciFi
     /// Keeps Jet connections keyed by file name; lookups use the first connection added under a
     /// name.
     /// </summary>
-    public class DBLoader
+    public class OleDbLoader
     {
               // To keep life simple, let's *assume* all DBs are Access DBs
                 private const string Provider = "Microsoft.Jet.OLEDB.4.0";   
@@ -26,7 +26,7 @@ namespace SciFi
 
 
 
-        public DBLoader()
+        public OleDbLoader()
         {
             bool ok = false;
 
