@@ -1104,6 +1104,10 @@ namespace SciFi
                         swapChain.IsFullScreen = !swapChain.IsFullScreen;
                     }
                 }
+                else if (DialogOpen == false)
+                {
+                    KeyHandler(e.KeyCode);
+                }
             });
             form.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 
