@@ -1,11 +1,14 @@
 // Stand-in for SharpDX (Direct3D 11, DXGI, Direct2D, DirectWrite, RenderForm and RenderLoop),
 // whose packages call Windows' DirectX libraries. A renderer is not rebuilt here: this holds only
-// the types and members that SciFi's Form1 uses, and draws with System.Drawing. The swap chain's
-// back buffer is a bitmap the size of the window's client area, the render target draws into it,
-// and Present puts it on the window.
+// the types and members that SciFi's Form1 uses, and draws with System.Drawing. The render target
+// records each frame, and Present draws it into the swap chain's back buffer, a bitmap the size of
+// the window's client area, and puts that on the window.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace SharpDX
@@ -19,6 +22,52 @@ namespace SharpDX
         {
             Width = width;
             Height = height;
+        }
+    }
+
+    /// <summary>
+    /// Mono's Windows Forms and System.Drawing corrupt their memory when two threads run windows
+    /// or draw at once, and SciFi's toolbar runs on a thread of its own. So the render window
+    /// lives, and all the drawing here runs, on the thread of another open form where there is
+    /// one; the render thread only records what to draw.
+    /// </summary>
+    internal static class DrawingThread
+    {
+        private static Form other;
+
+        internal static Form Other()
+        {
+            if (other == null || other.IsDisposed)
+            {
+                other = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.InvokeRequired && f.IsHandleCreated);
+            }
+            return other;
+        }
+
+        /// <summary>
+        /// Draws there without waiting for it; once that form is gone, nothing is drawn.
+        /// </summary>
+        public static void Post(Action draw)
+        {
+            Form form = Other();
+            if (form == null)
+            {
+                draw();
+                return;
+            }
+            try
+            {
+                form.BeginInvoke(draw);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
+        public static T Run<T>(Func<T> draw)
+        {
+            Form form = Other();
+            return form == null ? draw() : (T)form.Invoke(draw);
         }
     }
 }
@@ -79,17 +128,27 @@ namespace SharpDX.Windows
             Text = text;
             ClientSize = new Size(800, 600);
         }
+
+        /// <summary>
+        /// The window, and so its events, belong to the drawing thread.
+        /// </summary>
+        protected override void CreateHandle()
+        {
+            Form owner = DrawingThread.Other();
+            if (owner == null || owner.InvokeRequired == false) base.CreateHandle();
+            else owner.Invoke(new Action(base.CreateHandle));
+        }
     }
 
     public static class RenderLoop
     {
         /// <summary>
-        /// Shows the form, then handles its events and calls the frame action until it is closed
-        /// or disposed.
+        /// Shows the form, then handles this thread's events and calls the frame action until the
+        /// form is closed or disposed. The form's own events come on the thread that owns it.
         /// </summary>
         public static void Run(Form form, Action renderCallback)
         {
-            form.Show();
+            form.Invoke(new Action(form.Show));
             while (form.IsDisposed == false)
             {
                 Application.DoEvents();
@@ -216,14 +275,29 @@ namespace SharpDX.DXGI
     public class SwapChain : IDisposable
     {
         private readonly Form window;
+        private readonly IntPtr handle;
         private FormBorderStyle windowedBorder;
         private Rectangle windowedBounds;
-        internal readonly Bitmap BackBuffer;
+        private Bitmap backBuffer;
+        private volatile bool presenting;
+
+        /// <summary>
+        /// The last frame that the render target recorded and Present has not yet taken.
+        /// </summary>
+        internal volatile List<Action<Graphics>> Frame;
 
         internal SwapChain(IntPtr outputHandle)
         {
             window = (Form)Control.FromHandle(outputHandle);
-            BackBuffer = new Bitmap(window.ClientSize.Width, window.ClientSize.Height);
+            handle = outputHandle;
+        }
+
+        /// <summary>
+        /// While a frame is being drawn, later ones are dropped.
+        /// </summary>
+        internal bool Presenting
+        {
+            get { return presenting; }
         }
 
         /// <summary>
@@ -253,11 +327,27 @@ namespace SharpDX.DXGI
 
         public void Present(int syncInterval, PresentFlags flags)
         {
-            if (window.IsDisposed) return;
-            using (Graphics screen = window.CreateGraphics())
+            List<Action<Graphics>> commands = Frame;
+            if (commands == null || presenting) return;
+            presenting = true;
+            Frame = null;
+            Size size = window.ClientSize;
+            DrawingThread.Post(() =>
             {
-                screen.DrawImageUnscaled(BackBuffer, 0, 0);
-            }
+                if (backBuffer == null) backBuffer = new Bitmap(size.Width, size.Height);
+                using (Graphics g = Graphics.FromImage(backBuffer))
+                {
+                    foreach (Action<Graphics> command in commands) command(g);
+                }
+                if (window.IsDisposed == false)
+                {
+                    using (Graphics screen = Graphics.FromHwnd(handle))
+                    {
+                        screen.DrawImageUnscaled(backBuffer, 0, 0);
+                    }
+                }
+                presenting = false;
+            });
         }
 
         public T GetParent<T>() where T : new()
@@ -267,17 +357,20 @@ namespace SharpDX.DXGI
 
         public void Dispose()
         {
-            BackBuffer.Dispose();
+            DrawingThread.Post(() =>
+            {
+                if (backBuffer != null) backBuffer.Dispose();
+            });
         }
     }
 
     public class Surface
     {
-        internal Bitmap Buffer;
+        internal SwapChain SwapChain;
 
         public static Surface FromSwapChain(SwapChain swapChain, int index)
         {
-            return new Surface { Buffer = swapChain.BackBuffer };
+            return new Surface { SwapChain = swapChain };
         }
     }
 
@@ -360,10 +453,13 @@ namespace SharpDX.Direct2D1
         {
             get
             {
-                using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+                return DrawingThread.Run(() =>
                 {
-                    return new Size2F(screen.DpiX, screen.DpiY);
-                }
+                    using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+                    {
+                        return new Size2F(screen.DpiX, screen.DpiY);
+                    }
+                });
             }
         }
 
@@ -373,75 +469,126 @@ namespace SharpDX.Direct2D1
     }
 
     /// <summary>
-    /// Draws into the swap chain's back buffer. Sizes are in units of 1/96 inch, so DotsPerInch
-    /// scales the drawing by dpi / 96 after Transform.
+    /// Records a frame between BeginDraw and EndDraw for the swap chain to draw. Sizes are in units
+    /// of 1/96 inch, so DotsPerInch scales the drawing by dpi / 96 after Transform. Text is drawn
+    /// as its white mask tinted to the brush's colour.
     /// </summary>
     public class RenderTarget : IDisposable
     {
-        private readonly Graphics graphics;
+        private readonly SharpDX.DXGI.SwapChain swapChain;
+        private readonly Dictionary<int, ImageAttributes> tints = new Dictionary<int, ImageAttributes>();
+        private List<Action<Graphics>> commands;
+        private RawMatrix3x2 transform = new RawMatrix3x2 { M11 = 1.0f, M22 = 1.0f };
 
         public RenderTarget(Factory factory, SharpDX.DXGI.Surface surface, RenderTargetProperties properties)
         {
-            graphics = Graphics.FromImage(surface.Buffer);
+            swapChain = surface.SwapChain;
             DotsPerInch = new Size2F(properties.DpiX, properties.DpiY);
-            Transform = new RawMatrix3x2 { M11 = 1.0f, M22 = 1.0f };
         }
 
         public AntialiasMode AntialiasMode { get; set; }
 
         public Size2F DotsPerInch { get; set; }
 
-        public RawMatrix3x2 Transform { get; set; }
+        public RawMatrix3x2 Transform
+        {
+            get { return transform; }
+            set
+            {
+                transform = value;
+                Place();
+            }
+        }
 
+        /// <summary>
+        /// Nothing is recorded while the swap chain is still drawing an earlier frame.
+        /// </summary>
         public void BeginDraw()
         {
-            RawMatrix3x2 m = Transform;
-            Matrix placement = new Matrix(m.M11, m.M12, m.M21, m.M22, m.M31, m.M32);
-            placement.Scale(DotsPerInch.Width / 96.0f, DotsPerInch.Height / 96.0f, MatrixOrder.Append);
-            graphics.Transform = placement;
+            commands = swapChain.Presenting ? null : new List<Action<Graphics>>();
+            Place();
+        }
+
+        private void Place()
+        {
+            if (commands == null) return;
+            RawMatrix3x2 m = transform;
+            Size2F dpi = DotsPerInch;
+            commands.Add(g =>
+            {
+                Matrix placement = new Matrix(m.M11, m.M12, m.M21, m.M22, m.M31, m.M32);
+                placement.Scale(dpi.Width / 96.0f, dpi.Height / 96.0f, MatrixOrder.Append);
+                g.Transform = placement;
+            });
         }
 
         public void Clear(RawColor4 color)
         {
-            graphics.Clear(color.ToColor());
+            if (commands == null) return;
+            Color c = color.ToColor();
+            commands.Add(g => g.Clear(c));
         }
 
         public void DrawText(string text, SharpDX.DirectWrite.TextFormat textFormat, RawRectangleF layoutRect,
             SolidColorBrush defaultForegroundBrush, DrawTextOptions options)
         {
             // Blank text leaves no mark.
-            if (string.IsNullOrWhiteSpace(text)) return;
-            RectangleF layout = RectangleF.FromLTRB(layoutRect.Left, layoutRect.Top, layoutRect.Right, layoutRect.Bottom);
-            using (StringFormat format = new StringFormat())
+            if (commands == null || string.IsNullOrWhiteSpace(text)) return;
+            Color c = defaultForegroundBrush.Color;
+            commands.Add(g =>
             {
-                if ((options & DrawTextOptions.Clip) == 0) format.FormatFlags = StringFormatFlags.NoClip;
-                graphics.DrawString(text, textFormat.Font, defaultForegroundBrush.Brush, layout, format);
-            }
+                Bitmap mask = textFormat.Mask(text);
+                if ((options & DrawTextOptions.Clip) != 0)
+                {
+                    g.SetClip(RectangleF.FromLTRB(layoutRect.Left, layoutRect.Top, layoutRect.Right, layoutRect.Bottom));
+                }
+                g.DrawImage(mask, new Rectangle((int)layoutRect.Left, (int)layoutRect.Top, mask.Width, mask.Height),
+                    0, 0, mask.Width, mask.Height, GraphicsUnit.Pixel, Tint(c));
+                g.ResetClip();
+            });
+        }
+
+        private ImageAttributes Tint(Color c)
+        {
+            ImageAttributes tint;
+            if (tints.TryGetValue(c.ToArgb(), out tint)) return tint;
+            ColorMatrix scale = new ColorMatrix();
+            scale.Matrix00 = c.R / 255.0f;
+            scale.Matrix11 = c.G / 255.0f;
+            scale.Matrix22 = c.B / 255.0f;
+            scale.Matrix33 = c.A / 255.0f;
+            tint = new ImageAttributes();
+            tint.SetColorMatrix(scale);
+            tints[c.ToArgb()] = tint;
+            return tint;
         }
 
         public void EndDraw()
         {
-            graphics.Flush();
+            if (commands != null) swapChain.Frame = commands;
+            commands = null;
         }
 
         public void Dispose()
         {
-            graphics.Dispose();
+            DrawingThread.Post(() =>
+            {
+                foreach (ImageAttributes tint in tints.Values) tint.Dispose();
+            });
         }
     }
 
     public class SolidColorBrush : IDisposable
     {
-        internal readonly SolidBrush Brush;
+        internal readonly Color Color;
 
         public SolidColorBrush(RenderTarget renderTarget, RawColor4 color)
         {
-            Brush = new SolidBrush(color.ToColor());
+            Color = color.ToColor();
         }
 
         public void Dispose()
         {
-            Brush.Dispose();
         }
     }
 }
@@ -470,7 +617,11 @@ namespace SharpDX.DirectWrite
 
     public class TextFormat
     {
-        internal readonly Font Font;
+        private readonly string familyName;
+        private readonly float size;
+        private readonly System.Drawing.FontStyle style = System.Drawing.FontStyle.Regular;
+        private readonly Dictionary<string, Bitmap> masks = new Dictionary<string, Bitmap>();
+        private Font font;
 
         /// <summary>
         /// The size is in pixels of the render target's 96 dpi units.
@@ -478,9 +629,32 @@ namespace SharpDX.DirectWrite
         public TextFormat(Factory factory, string fontFamilyName, FontWeight fontWeight, FontStyle fontStyle,
             FontStretch fontStretch, float fontSize)
         {
-            System.Drawing.FontStyle style = System.Drawing.FontStyle.Regular;
+            familyName = fontFamilyName;
+            size = fontSize;
             if (fontWeight >= FontWeight.Bold) style = System.Drawing.FontStyle.Bold;
-            Font = new Font(fontFamilyName, fontSize, style, GraphicsUnit.Pixel);
+        }
+
+        /// <summary>
+        /// The text in white on clear, drawn once, on the drawing thread.
+        /// </summary>
+        internal Bitmap Mask(string text)
+        {
+            Bitmap mask;
+            if (masks.TryGetValue(text, out mask)) return mask;
+            if (font == null) font = new Font(familyName, size, style, GraphicsUnit.Pixel);
+            SizeF measured;
+            using (Bitmap probe = new Bitmap(1, 1))
+            using (Graphics g = Graphics.FromImage(probe))
+            {
+                measured = g.MeasureString(text, font);
+            }
+            mask = new Bitmap(Math.Max(1, (int)Math.Ceiling(measured.Width)), Math.Max(1, (int)Math.Ceiling(measured.Height)));
+            using (Graphics g = Graphics.FromImage(mask))
+            {
+                g.DrawString(text, font, Brushes.White, 0, 0);
+            }
+            masks[text] = mask;
+            return mask;
         }
     }
 }
