@@ -58,7 +58,10 @@ namespace SciFi.Tests
 
         public object Call(string name, params object[] args) => OnForm(() => typeof(Form1).GetMethod(name, Any).Invoke(Form, args));
 
-        public T Control<T>(string name) => (T)Get(name);
+        public T Control<T>(string name) => Control<T>(Form, name);
+
+        public static T Control<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, Any).GetValue(owner);
 
         public object OnForm(Func<object> action) => Form.Invoke(action);
 
@@ -93,7 +96,6 @@ namespace SciFi.Tests
         {
             RenderWindow.Invoke(new Action(RenderWindow.Dispose));
             Form.Invoke(new Action(Form.Dispose));
-            File.Delete(Settings);
         }
     }
 }
