@@ -21,7 +21,25 @@ namespace SciFi.Tests
             return path;
         }
 
-        static void Click(App app, Control control, MouseButtons button)
+        /// <summary>
+        /// Runs a test with a temporary folder as the working folder, where snap.bin goes.
+        /// </summary>
+        static void InWorkingFolder(Action<string> test)
+        {
+            string folder = Path.GetDirectoryName(TempFile("snap.bin"));
+            string before = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                test(folder);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = before;
+            }
+        }
+
+        static void Click(Control control, MouseButtons button)
         {
             App.Raise(control, "OnMouseClick", new MouseEventArgs(button, 1, 1, 1, 0));
         }
@@ -110,19 +128,19 @@ namespace SciFi.Tests
             {
                 Control colours = app.Control<GroupBox>("groupBox1");
                 Control characters = app.Control<GroupBox>("groupBox2");
-                Click(app, colours.Controls[3], MouseButtons.Left);
+                Click(colours.Controls[3], MouseButtons.Left);
                 Assert.Equal(3, app.Form.selcolor);
                 Color pen = ((Color[])app.Get("cboxc"))[3];
                 Assert.Equal((pen.R + 1.0) / 256, app.Get("debugred"));
                 Assert.Equal((pen.B + 1.0) / 256, app.Get("debugblue"));
 
-                Click(app, characters.Controls[254], MouseButtons.Right);
-                Click(app, characters.Controls[0], MouseButtons.Right);
+                Click(characters.Controls[254], MouseButtons.Right);
+                Click(characters.Controls[0], MouseButtons.Right);
                 int[] codes = (int[])app.Get("chboxc");
                 Assert.Equal(1, codes[254]);
                 Assert.Equal(2, codes[0]);
                 Assert.Equal(0, app.Form.selchar);
-                Click(app, characters.Controls[9], MouseButtons.Left);
+                Click(characters.Controls[9], MouseButtons.Left);
                 Assert.Equal(9, app.Form.selchar);
                 Assert.Equal(10, codes[9]);
             }
@@ -131,10 +149,7 @@ namespace SciFi.Tests
         [Fact]
         public void KeysStepTheCellColourAndEnterSavesSnap()
         {
-            string folder = Path.GetDirectoryName(TempFile("snap.bin"));
-            string before = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder;
-            try
+            InWorkingFolder(folder =>
             {
                 using (var app = new App())
                 {
@@ -159,11 +174,7 @@ namespace SciFi.Tests
                         Assert.Equal(8 + 60 * 22 * 28, file.BaseStream.Length);
                     }
                 }
-            }
-            finally
-            {
-                Environment.CurrentDirectory = before;
-            }
+            });
         }
 
         [Fact]
@@ -290,10 +301,7 @@ namespace SciFi.Tests
         [Fact]
         public void AltEnterTogglesFullScreenWithoutReachingKeyHandler()
         {
-            string folder = Path.GetDirectoryName(TempFile("snap.bin"));
-            string before = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder;
-            try
+            InWorkingFolder(folder =>
             {
                 using (var app = new App())
                 {
@@ -305,11 +313,7 @@ namespace SciFi.Tests
                     Assert.Equal(windowed, app.RenderWindow.Bounds);
                     Assert.False(File.Exists(Path.Combine(folder, "snap.bin")));
                 }
-            }
-            finally
-            {
-                Environment.CurrentDirectory = before;
-            }
+            });
         }
 
         [Fact]
