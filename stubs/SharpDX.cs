@@ -415,7 +415,6 @@ namespace SharpDX.Direct2D1
 
     public enum AntialiasMode
     {
-        PerPrimitive = 0,
         Aliased = 1
     }
 
