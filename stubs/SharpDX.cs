@@ -143,19 +143,16 @@ namespace SharpDX.Windows
     public static class RenderLoop
     {
         /// <summary>
-        /// Shows the form, then handles this thread's events and calls the frame action until the
-        /// form is closed or disposed. The form's own events come on the thread that owns it.
+        /// Shows the form, then calls the frame action until the form is disposed. It handles no
+        /// events on this thread: the form's own events come on the thread that owns it, and
+        /// reading X events here at the same time crashes Mono.
         /// </summary>
         public static void Run(Form form, Action renderCallback)
         {
             form.Invoke(new Action(form.Show));
             while (form.IsDisposed == false)
             {
-                Application.DoEvents();
-                if (form.IsDisposed == false)
-                {
-                    renderCallback();
-                }
+                renderCallback();
             }
         }
     }
