@@ -718,9 +718,9 @@ namespace SciFi
             renderingsuspended = true;
             if ((x <= imagex) && (y <= imagey))
             {
-                for (int i = 0; i < xdim; i++)
+                for (int i = 0; i < chr.GetLength(0); i++)
                 {
-                    for (int j = 0; j < ydim; j++)
+                    for (int j = 0; j < chr.GetLength(1); j++)
                     {
                         // Cut-off cells are reset to white spaces, so a later enlargement shows
                         // blank cells rather than old art.
@@ -876,8 +876,10 @@ namespace SciFi
         {
             //Adjust for how artwork displays zoomed in that appears perfect at max detail one quarter of the size of the screen, or one third, or at 20% on a higher resolution display, and finally at the full actual window size
             int oldxdim, oldydim;
-            oldxdim = xdim;
-            oldydim = ydim;
+            // The arrays' own size, which stays larger than xdim by ydim after a zoom out that
+            // kept art too big for the new size.
+            oldxdim = chr.GetLength(0);
+            oldydim = chr.GetLength(1);
             while (nowrendering == true)
             {
                 renderingsuspended = true;
@@ -923,9 +925,9 @@ namespace SciFi
             }
             windowsx = xdim - xsidebar;
             windowsy = ydim - ysidebar;
-            // The arrays are rebuilt when the new array size exceeds the image in either
-            // direction.
-            if ((xdim > imagex) || (ydim > imagey))
+            // The arrays are rebuilt when the new array size holds the whole image. Otherwise the
+            // larger arrays stay, so a zoom out loses no art.
+            if ((xdim >= imagex) && (ydim >= imagey))
             {
                 RecastBoard(oldxdim, oldydim);
             }
@@ -987,9 +989,9 @@ namespace SciFi
 
             int i, j;
             //Build a graphcis buffer
-            for (i = 0; i < xdim; i++) //Create back rectangle
+            for (i = 0; i < chr.GetLength(0); i++) //Create back rectangle
             {
-                for (j = 0; j < ydim; j++)
+                for (j = 0; j < chr.GetLength(1); j++)
                 {
                     chr[i, j] = chars[32];
                     backc[i, j, 0] = 1.0;

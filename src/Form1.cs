@@ -172,8 +172,8 @@ namespace SciFi
             zoomlevel = 1;
             imagex = 0;
             imagey = 0;
-            // chr, backc and mbrush always share xdim by ydim bounds, and the renderer loops over
-            // all of them.
+            // chr, backc and mbrush always share their bounds, at least xdim by ydim, and the
+            // renderer loops over xdim by ydim of them.
             chr = new char[xdim, ydim];
             backc = new double[xdim, ydim, 3];
             mbrush = new SolidColorBrush[xdim, ydim];

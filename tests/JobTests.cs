@@ -194,6 +194,16 @@ namespace SciFi.Tests
                     Assert.Equal(step[1], app.Form.mbrush.GetLength(0));
                     Assert.Equal('Q', app.Form.chr[1, 1]);
                 }
+
+                Resize(app, "200", "66");
+                Assert.Equal(200, app.Form.chr.GetLength(0));
+                Assert.Equal(66, app.Form.mbrush.GetLength(1));
+                // Zoom 1 keeps art that is too big for its arrays, and zoom 3 shows it again.
+                Resize(app, "250", "20");
+                app.Form.chr[220, 10] = 'Q';
+                for (int i = 0; i < 3; i++) App.Raise(zoom, "OnClick", EventArgs.Empty);
+                Assert.Equal(3, app.Form.zoomlevel);
+                Assert.Equal('Q', app.Form.chr[220, 10]);
             }
         }
 
