@@ -1080,7 +1080,7 @@ namespace SciFi
                 if (DialogOpen == false)
                 {
                     vmx = (int)(((double)e.X / (double)xfspacing) * (double)zoomx);
-                    vmy = e.Y / yspacing * zoomy;
+                    vmy = e.Y * zoomy / yspacing;
                     ClickHandler(e);
                 }
             });
@@ -1089,7 +1089,7 @@ namespace SciFi
                 if (DialogOpen == false)
                 {
                     vmx = (int)(((double)e.X / (double)xfspacing) * (double)zoomx);
-                    vmy = e.Y / yspacing * zoomy;
+                    vmy = e.Y * zoomy / yspacing;
                     ClickHandler(e);
 
                 }

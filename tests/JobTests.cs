@@ -118,6 +118,11 @@ namespace SciFi.Tests
                 }
                 Assert.Equal(' ', app.Form.chr[70, 4]);
                 Assert.Equal(1.0, app.Form.backc[70, 4, 0]);
+
+                // At zoom 2 a row takes 9 pixels, so pixel 47 lies in row 5.
+                App.Raise(app.Control<Button>("button1"), "OnClick", EventArgs.Empty);
+                App.Raise(app.RenderWindow, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 41, 47, 0));
+                Assert.Equal('A', app.Form.chr[10, 5]);
             }
         }
 
