@@ -387,10 +387,13 @@ namespace SciFi
                             break; 
                         // Each press steps the cell's red by 0.1 and wraps to 0 once it reaches
                         // 1.0. Starting from 0, ten steps sum to just under 1.0 in double
-                        // arithmetic, so an eleventh step gives about 1.1 before the wrap.
+                        // arithmetic, so an eleventh step gives about 1.1 before the wrap. A pointer
+                        // past the arrays, such as the window's bottom row, leaves every cell alone.
                         case Keys.R:
+                            if ((vmx < 0) || (vmy < 0) || (vmx >= xdim) || (vmy >= ydim)) break;
                             if (backc[vmx, vmy, 0] >= 1.0) backc[vmx, vmy, 0] = 0;
                             else backc[vmx, vmy, 0] = backc[vmx, vmy, 0] + 0.1;
+                            mbrush[vmx, vmy].Dispose();
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
                             // The pen takes on the cell's new color, so the next paint matches it.
@@ -399,8 +402,10 @@ namespace SciFi
                             debugblue = backc[vmx, vmy, 2];
                             break;
                         case Keys.G:
+                            if ((vmx < 0) || (vmy < 0) || (vmx >= xdim) || (vmy >= ydim)) break;
                             if (backc[vmx, vmy, 1] >= 1.0) backc[vmx, vmy, 1] = 0;
                             else backc[vmx, vmy, 1] = backc[vmx, vmy, 1] + 0.1;
+                            mbrush[vmx, vmy].Dispose();
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
                             debugred = backc[vmx, vmy, 0];
@@ -408,8 +413,10 @@ namespace SciFi
                             debugblue = backc[vmx, vmy, 2];
                             break;
                         case Keys.B:
+                            if ((vmx < 0) || (vmy < 0) || (vmx >= xdim) || (vmy >= ydim)) break;
                             if (backc[vmx, vmy, 2] >= 1.0) backc[vmx, vmy, 2] = 0;
                             else backc[vmx, vmy, 2] = backc[vmx, vmy, 2] + 0.1;
+                            mbrush[vmx, vmy].Dispose();
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
                             debugred = backc[vmx, vmy, 0];

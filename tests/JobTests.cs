@@ -171,6 +171,11 @@ namespace SciFi.Tests
                     Assert.Equal(new[] { 0.0, 0.0, 0.0 }, new[] { app.Form.backc[2, 3, 0], app.Form.backc[2, 3, 1], app.Form.backc[2, 3, 2] });
                     Assert.Equal(0.0, app.Get("debuggreen"));
 
+                    // Row 31 of the window lies past the arrays' 31 rows.
+                    app.Mouse("OnMouseMove", 2, 31);
+                    app.Key(Keys.R);
+                    Assert.Equal(0.0, app.Get("debugred"));
+
                     app.Key(Keys.Enter);
                     using (var file = new BinaryReader(File.OpenRead(Path.Combine(folder, "snap.bin"))))
                     {
