@@ -87,7 +87,8 @@ namespace SciFi
                 {
                     AddLine(prependstr + "^" + options[loop]);
                     // choiceline is the content index of the first option, and ChangeSelection
-                    // rewrites the lines from here onwards by offset.
+                    // rewrites the lines from here onwards by offset. BoxFull moves it up with
+                    // each scroll.
                     choiceline = currentoutputline;
                 }
                 else
@@ -126,8 +127,8 @@ namespace SciFi
         public int OnScrollBar(int x, int y)
         {
             // The bar is the column just right of the text area, x == xloc + width, and spans rows
-            // yloc through yloc + height.
-            if (y >= yloc && x == xloc + width && y <= yloc + height)
+            // yloc through yloc + height - 1.
+            if (y >= yloc && x == xloc + width && y < yloc + height)
             {
                 if (y == yloc)
                     return -1;
@@ -149,11 +150,12 @@ namespace SciFi
         public void BoxFull()
         {
             // The first line is dropped, and the last slot keeps a copy of its old text until the
-            // caller overwrites it.
+            // caller overwrites it. choiceline follows its line up.
             for (int loop = 0; loop < totallines - 1; loop++)
             {
                 content[loop] = content[loop + 1];
             }
+            choiceline--;
         }
 
         public void AddLine(string s)

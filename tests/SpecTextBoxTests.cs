@@ -35,6 +35,15 @@ namespace SciFi.Tests
             tb.selectedchoice = 3;
             tb.ChangeSelection();
             Assert.Equal("   ^No", tb.content[tb.choiceline + 1]);
+
+            var full = new SpecTextBox(0, 0, 20, 4, 4, false, false);
+            full.AddLine("a");
+            full.AddLine("b");
+            full.AddLine("c");
+            full.RequestInput("Yes", "No");
+            full.selectedchoice = 2;
+            full.ChangeSelection();
+            Assert.Equal(new[] { "   ", "   \\Yes", "   ^No", "   " }, full.content);
         }
 
         [Fact]
