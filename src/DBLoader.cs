@@ -64,9 +64,7 @@ namespace SciFi
                 ret = new int[i];
                 for(i = 0; i < ret.Length; i++)
                 {
-                    // Convert.ToByte throws for values outside 0 to 255. The catch then returns an
-                    // array filled only up to that row.
-                    ret[i] = System.Convert.ToByte(MyRecordset.Fields[targfield].Value);
+                    ret[i] = System.Convert.ToInt32(MyRecordset.Fields[targfield].Value);
                     MyRecordset.MoveNext();
                 }
                 MyRecordset.Close();

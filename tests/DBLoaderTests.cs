@@ -1,4 +1,5 @@
 using System.IO;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace SciFi.Tests
@@ -14,6 +15,19 @@ namespace SciFi.Tests
             int[] symbols = db.RetrieveIntTable(null, "TextChars", "Symbol");
             Assert.Equal(255, symbols.Length);
             Assert.Equal(65, symbols[64]);
+
+            string wide = Path.Combine(Path.GetTempPath(), "scifi-wide.mdb");
+            File.Copy(Path.Combine(App.Folder, "default.mdb"), wide, true);
+            using (var connection = new SqliteConnection("Data Source=" + wide))
+            using (var command = new SqliteCommand("UPDATE TextChars SET Symbol = 9608 WHERE ID = 1", connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+            var wideDb = new DBLoader();
+            wideDb.OpenDB(wide, null);
+            Assert.Equal(9608, wideDb.RetrieveIntTable(null, "TextChars", "Symbol")[0]);
+            Assert.Equal("", wideDb.errorcondition);
 
             Assert.Empty(db.RetrieveIntTable(null, "TextChars;", "Symbol"));
             Assert.Equal("Invalid table or field name.", db.errorcondition);
