@@ -44,6 +44,7 @@ namespace SciFi
                 ok=true;
            }
           }
+          dr.Close();
 
           if (!ok)
           {
@@ -124,8 +125,7 @@ namespace SciFi
                 {
                     conn.Open();
 
-                    // columnname only names the DataSet table; all columns are selected and the
-                    // value read is column index 1.
+                    // columnname names the DataSet table and the column read from each row.
                     da.Fill(pds, columnname);
                 }
                 catch (Exception e)
@@ -149,7 +149,7 @@ namespace SciFi
                             DataRow dr = dt.Rows[i];
 
                             // A null field becomes an empty string through DBNull.ToString.
-                            strarray[i] = dr[1].ToString();
+                            strarray[i] = dr[columnname].ToString();
                         }
                     }
                 }
@@ -208,7 +208,7 @@ namespace SciFi
                         {
                             // Any value that fails to parse leaves 0: "12a", an empty field or
                             // "99999999999" all yield 0, since new int arrays start at zero.
-                            iarray[i] = int.Parse(dr[1].ToString());
+                            iarray[i] = int.Parse(dr[columnname].ToString());
                         }
                         catch (Exception e)
                         {
