@@ -141,6 +141,10 @@ namespace SciFi
             textbrush = new SolidBrush(Color.Black);
             textfont = new Font(fontname, fontsize);
             gr.DrawString(chars[which].ToString(), textfont, textbrush, textRectangle, m);
+            gr.Dispose();
+            textfont.Dispose();
+            textbrush.Dispose();
+            m.Dispose();
             return temp;
         }
         /// <summary>
@@ -431,7 +435,17 @@ namespace SciFi
                     SnapToRender(formx + pixelx + 20, formy);
                     ClearBoard();
                     bigtextstring = "";
-                    LoadAsciiArt(fullfirstname);
+                    if (LoadBlank == false)
+                    {
+                        LoadAsciiArt(fullfirstname);
+                    }
+                    else
+                    {
+                        // As for a click, a blank start makes the whole array the image.
+                        imagex = xdim;
+                        imagey = ydim;
+                        RefreshXY();
+                    }
                     inputmode = 1;
                     break;
             }
@@ -718,6 +732,8 @@ namespace SciFi
         /// </summary>
         private void AdjustImageDimensions(int x, int y)
         {
+            // A caller that already suspended rendering, such as LoadAsciiArt, keeps it.
+            bool alreadysuspended = renderingsuspended;
             while (nowrendering == true)
             {
                 renderingsuspended = true;
@@ -778,7 +794,10 @@ namespace SciFi
                     ChangeZoomFactor(3);
                 }
             }
-            renderingsuspended = false;
+            if (alreadysuspended == false)
+            {
+                renderingsuspended = false;
+            }
         }
         private void button5_Click(object sender, EventArgs e)
         {
@@ -787,8 +806,8 @@ namespace SciFi
             // The fields are filled first so the dialog opens on the current settings. Values come
             // back only on OK.
             frm2.UpdateFields(cursorcode, cursoroutcode, LoadBlank, RevMouseButtons);
-            MyDialog = frm2.ShowDialog(this);
             DialogOpen = true;
+            MyDialog = frm2.ShowDialog(this);
             if (MyDialog == DialogResult.OK)
             {
                 cursorcode = frm2.curtemp;
@@ -887,6 +906,7 @@ namespace SciFi
             // kept art too big for the new size.
             oldxdim = chr.GetLength(0);
             oldydim = chr.GetLength(1);
+            bool alreadysuspended = renderingsuspended;
             while (nowrendering == true)
             {
                 renderingsuspended = true;
@@ -941,7 +961,10 @@ namespace SciFi
             zoomlevel = newzoom;
             // Needs the render target that StartRender creates.
             renderTarget.DotsPerInch = new Size2F(p, q);
-            renderingsuspended = false;
+            if (alreadysuspended == false)
+            {
+                renderingsuspended = false;
+            }
         }
         /// <summary>
         /// chars gets 256 entries, where index i + 1 holds table row i. Index 0 and index 255 stay
@@ -1204,6 +1227,7 @@ namespace SciFi
                             , 800.0f, 500.0f), bigtextbrush, DrawTextOptions.Clip); //Hardcoded location for this title screen
                         renderTarget.DrawText(bigtextstring2, BigtextFormat, new RawRectangleF(bigtextx2, bigtexty2
                             , 800.0f, 500.0f), bigtextbrush, DrawTextOptions.Clip);
+                        bigtextbrush.Dispose();
                         bigtextrem = bigtextrem - 1;
                     }
                     renderTarget.EndDraw();
