@@ -19,8 +19,10 @@ namespace SciFi.Tests
             string wide = Path.Combine(Path.GetTempPath(), "scifi-wide.mdb");
             File.Copy(Path.Combine(App.Folder, "default.mdb"), wide, true);
             using (var connection = new SqliteConnection("Data Source=" + wide))
-            using (var command = new SqliteCommand("UPDATE TextChars SET Symbol = 9608 WHERE ID = 1", connection))
+            using (var command = new SqliteCommand("UPDATE TextChars SET Symbol = @symbol WHERE ID = @id", connection))
             {
+                command.Parameters.AddWithValue("@symbol", 9608);
+                command.Parameters.AddWithValue("@id", 1);
                 connection.Open();
                 command.ExecuteNonQuery();
             }
