@@ -151,15 +151,15 @@ namespace SciFi
         /// Maps each 0 to 255 byte to (c + 1) / 256. For example, 0 gives about 0.0039, 127 gives
         /// 0.5 and 255 gives 1.0.
         /// </summary>
-        private void RGBColorToDebugColor(Color c)
+        private void RGBColorToPenColor(Color c)
         {
             double r, g, b;
             r = (double)c.R;
             g = (double)c.G;
             b = (double)c.B;
-            debugred = (r + 1.0) / 256;
-            debugblue = (b + 1.0) / 256;
-            debuggreen = (g + 1.0) / 256;
+            penred = (r + 1.0) / 256;
+            penblue = (b + 1.0) / 256;
+            pengreen = (g + 1.0) / 256;
         }
         /// <summary>
         /// Called from the render thread through ClickHandler. Invoke blocks that thread until the
@@ -213,7 +213,7 @@ namespace SciFi
                 if (MyDialog.ShowDialog() == DialogResult.OK)
                 {
                     cboxc[G] = MyDialog.Color;
-                    RGBColorToDebugColor(cboxc[G]);
+                    RGBColorToPenColor(cboxc[G]);
                     // The old box is repainted unselected before selcolor changes. Swapping these
                     // two steps would leave the border on the old box.
                     colorbox[selcolor].Image = UpdateColorBox(cboxc[selcolor], false);
@@ -226,7 +226,7 @@ namespace SciFi
             {
                 colorbox[selcolor].Image = UpdateColorBox(cboxc[selcolor], false);
                 selcolor = G;
-                RGBColorToDebugColor(cboxc[G]);
+                RGBColorToPenColor(cboxc[G]);
                 cb.Image = UpdateColorBox(cboxc[G], true);
             }
         }
@@ -326,9 +326,9 @@ namespace SciFi
                             case 1:
                                 if ((e.Button == MouseButtons.Left) || (e.Button == MouseButtons.Right))
                                 {
-                                    backc[vmx, vmy, 0] = debugred;
-                                    backc[vmx, vmy, 1] = debuggreen;
-                                    backc[vmx, vmy, 2] = debugblue;
+                                    backc[vmx, vmy, 0] = penred;
+                                    backc[vmx, vmy, 1] = pengreen;
+                                    backc[vmx, vmy, 2] = penblue;
                                     // Every cell has a brush once StartRender has run
                                     // BuildBrushArray, which happens before the mouse handlers are
                                     // attached.
@@ -401,9 +401,9 @@ namespace SciFi
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
                             // The pen takes on the cell's new color, so the next paint matches it.
-                            debugred = backc[vmx, vmy, 0];
-                            debuggreen = backc[vmx, vmy, 1];
-                            debugblue = backc[vmx, vmy, 2];
+                            penred = backc[vmx, vmy, 0];
+                            pengreen = backc[vmx, vmy, 1];
+                            penblue = backc[vmx, vmy, 2];
                             break;
                         case Keys.G:
                             if ((vmx < 0) || (vmy < 0) || (vmx >= xdim) || (vmy >= ydim)) break;
@@ -412,9 +412,9 @@ namespace SciFi
                             mbrush[vmx, vmy].Dispose();
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
-                            debugred = backc[vmx, vmy, 0];
-                            debuggreen = backc[vmx, vmy, 1];
-                            debugblue = backc[vmx, vmy, 2];
+                            penred = backc[vmx, vmy, 0];
+                            pengreen = backc[vmx, vmy, 1];
+                            penblue = backc[vmx, vmy, 2];
                             break;
                         case Keys.B:
                             if ((vmx < 0) || (vmy < 0) || (vmx >= xdim) || (vmy >= ydim)) break;
@@ -423,9 +423,9 @@ namespace SciFi
                             mbrush[vmx, vmy].Dispose();
                             mbrush[vmx, vmy] = new SolidColorBrush(renderTarget,
                                         new RawColor4((float)backc[vmx, vmy, 0], (float)backc[vmx, vmy, 1], (float)backc[vmx, vmy, 2], 255.0f));
-                            debugred = backc[vmx, vmy, 0];
-                            debuggreen = backc[vmx, vmy, 1];
-                            debugblue = backc[vmx, vmy, 2];
+                            penred = backc[vmx, vmy, 0];
+                            pengreen = backc[vmx, vmy, 1];
+                            penblue = backc[vmx, vmy, 2];
                             break;
                         default:
                             break;

@@ -117,7 +117,7 @@ namespace SciFi
         private int imagey;
         public string currentfile; //Name of the actual loaded ascii art file - actual as opposed to a default name, newname, etc.
         public string fullfirstname, fulldbname, fullcfgname;
-        private double debugred, debugblue, debuggreen; //Current color of the pen - values are between 0 and 1 - this is an RGB color model
+        private double penred, penblue, pengreen; //Current color of the pen - values are between 0 and 1 - this is an RGB color model
         private int vmx, vmy; //Virtual mouse x and y integer coordinates
         private int rendcount; //Renderer iterations - used to flash the cursor and clear away text items like the title
         private RenderTarget renderTarget; //Class for drawing artwork through the Microsoft DirectX framework
@@ -248,9 +248,9 @@ namespace SciFi
                             cboxc[i] = Color.FromArgb(charboxnum / (i + 1), charboxnum / (i + 1), charboxnum / (i + 1));
                         }
                         // The pen starts white, whichever box is selected.
-                        debugred = 1.0;
-                        debuggreen = 1.0;
-                        debugblue = 1.0;
+                        penred = 1.0;
+                        pengreen = 1.0;
+                        penblue = 1.0;
                         // The click handlers parse this index back to address cboxc and colorbox.
                         colorbox[i].Tag = i.ToString();
                         if (i != selcolor)

@@ -101,9 +101,9 @@ namespace SciFi.Tests
             {
                 app.LeaveTitle();
                 app.Form.selchar = 64; // box 64 holds code 65, 'A'
-                app.Set("debugred", 0.5);
-                app.Set("debuggreen", 0.25);
-                app.Set("debugblue", 0.75);
+                app.Set("penred", 0.5);
+                app.Set("pengreen", 0.25);
+                app.Set("penblue", 0.75);
                 app.Mouse("OnMouseDown", 3, 4, MouseButtons.Right);
                 app.Mouse("OnMouseMove", 4, 4, MouseButtons.Right);
                 app.Mouse("OnMouseDown", 5, 4, MouseButtons.Left);
@@ -136,8 +136,8 @@ namespace SciFi.Tests
                 Click(colours.Controls[3], MouseButtons.Left);
                 Assert.Equal(3, app.Form.selcolor);
                 Color pen = ((Color[])app.Get("cboxc"))[3];
-                Assert.Equal((pen.R + 1.0) / 256, app.Get("debugred"));
-                Assert.Equal((pen.B + 1.0) / 256, app.Get("debugblue"));
+                Assert.Equal((pen.R + 1.0) / 256, app.Get("penred"));
+                Assert.Equal((pen.B + 1.0) / 256, app.Get("penblue"));
 
                 Click(characters.Controls[254], MouseButtons.Right);
                 Click(characters.Controls[0], MouseButtons.Right);
@@ -164,17 +164,17 @@ namespace SciFi.Tests
                     app.Form.backc[2, 3, 0] = 0.95;
                     app.Key(Keys.R);
                     Assert.Equal(1.05, app.Form.backc[2, 3, 0], 9);
-                    Assert.Equal(1.05, (double)app.Get("debugred"), 9);
+                    Assert.Equal(1.05, (double)app.Get("penred"), 9);
                     app.Key(Keys.R);
                     app.Key(Keys.G);
                     app.Key(Keys.B);
                     Assert.Equal(new[] { 0.0, 0.0, 0.0 }, new[] { app.Form.backc[2, 3, 0], app.Form.backc[2, 3, 1], app.Form.backc[2, 3, 2] });
-                    Assert.Equal(0.0, app.Get("debuggreen"));
+                    Assert.Equal(0.0, app.Get("pengreen"));
 
                     // Row 31 of the window lies past the arrays' 31 rows.
                     app.Mouse("OnMouseMove", 2, 31);
                     app.Key(Keys.R);
-                    Assert.Equal(0.0, app.Get("debugred"));
+                    Assert.Equal(0.0, app.Get("penred"));
 
                     app.Key(Keys.Enter);
                     using (var file = new BinaryReader(File.OpenRead(Path.Combine(folder, "snap.bin"))))
