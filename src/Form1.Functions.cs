@@ -912,13 +912,13 @@ namespace SciFi
                 renderingsuspended = true;
             }
             renderingsuspended = true;
-            int p, q;
+            int dpix, dpiy;
             switch (newzoom)
             {
                 // Any value other than 2 or 3 falls back to zoom 1.
                 default:
-                    p = basexdpi;
-                    q = baseydpi;
+                    dpix = basexdpi;
+                    dpiy = baseydpi;
                     xdim = dxdim;
                     ydim = dydim;
                     yspacing = dyspacing; //Y spacing for ordinary zoom level - as I tweaked it I noticed it rendered better with smaller spacings - however the magnification of a monitor has to be edited to truly have perfect arrangements of lines and characters
@@ -928,23 +928,19 @@ namespace SciFi
                 case 2:
                     // Halving the dpi halves the drawn size. At 96 desktop dpi the target uses 48,
                     // so the 8-unit column spacing takes 4 pixels.
-                    p = basexdpi / 2;
-                    q = baseydpi / 2;
+                    dpix = basexdpi / 2;
+                    dpiy = baseydpi / 2;
                     xdim = zoom2xdim;
-                    ydim = zoom2ydim - 4;
-                    // Nets to 66 rows.
-                    ydim = ydim + 4;
+                    ydim = zoom2ydim;
                     yspacing = 18;
                     zoomx = 2;
                     zoomy = 2;
                     break;
                 case 3:
-                    p = basexdpi / 3;
-                    q = baseydpi / 3;
+                    dpix = basexdpi / 3;
+                    dpiy = baseydpi / 3;
                     xdim = maxxdim;
-                    ydim = 93;
-                    // 93 + 19 gives 112 rows, equal to maxydim.
-                    ydim = ydim + dyspacing;
+                    ydim = maxydim;
                     yspacing = 16; //Y spacing for the highest zoom level
                     zoomx = 3;
                     zoomy = 3;
@@ -960,7 +956,7 @@ namespace SciFi
             }
             zoomlevel = newzoom;
             // Needs the render target that StartRender creates.
-            renderTarget.DotsPerInch = new Size2F(p, q);
+            renderTarget.DotsPerInch = new Size2F(dpix, dpiy);
             if (alreadysuspended == false)
             {
                 renderingsuspended = false;
