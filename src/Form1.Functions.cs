@@ -38,7 +38,6 @@ namespace SciFi
             int i;
             int r, g, b;
             bool found = false;
-            string tt;
             if (System.IO.File.Exists(fullcfgname) == true)
             {
                 found = true;
@@ -59,8 +58,7 @@ namespace SciFi
                         RevMouseButtons = fp.ReadBoolean();
                         cursorcode = fp.ReadInt32();
                         cursoroutcode = fp.ReadInt32();
-                        tt = fp.ReadString();
-                        firstloadfile = tt;
+                        firstloadfile = fp.ReadString();
                         fp.Close();
                     }
                 }
@@ -153,13 +151,9 @@ namespace SciFi
         /// </summary>
         private void RGBColorToPenColor(Color c)
         {
-            double r, g, b;
-            r = (double)c.R;
-            g = (double)c.G;
-            b = (double)c.B;
-            penred = (r + 1.0) / 256;
-            penblue = (b + 1.0) / 256;
-            pengreen = (g + 1.0) / 256;
+            penred = (c.R + 1.0) / 256;
+            penblue = (c.B + 1.0) / 256;
+            pengreen = (c.G + 1.0) / 256;
         }
         /// <summary>
         /// Called from the render thread through ClickHandler. Invoke blocks that thread until the
@@ -682,12 +676,10 @@ namespace SciFi
         private void button2_Click(object sender, EventArgs e)
         {
             //Set resize button
-            string tt;
             int newimagex = 0;
-            tt = textBox1.Text;
             try
             {
-                newimagex = int.Parse(tt);
+                newimagex = int.Parse(textBox1.Text);
             }
             catch (Exception ex)
             {
@@ -697,10 +689,9 @@ namespace SciFi
                 }
             }
             int newimagey = 0;
-            tt = textBox2.Text;
             try
             {
-                newimagey = int.Parse(tt);
+                newimagey = int.Parse(textBox2.Text);
             }
             catch (Exception ex)
             {
@@ -848,13 +839,11 @@ namespace SciFi
             //Resize the character and color arrays, keeping what fits
             
             int i, j, k;
-            int oxsize = oldxdim;
-            int oysize = oldydim;
-            char[,] oldchr = new char[oxsize, oysize];
-            double[,,] oldbackc = new double[oxsize, oysize, 3];
-            for (i = 0; i < oxsize; i++)
+            char[,] oldchr = new char[oldxdim, oldydim];
+            double[,,] oldbackc = new double[oldxdim, oldydim, 3];
+            for (i = 0; i < oldxdim; i++)
             {
-                for (j = 0; j < oysize; j++)
+                for (j = 0; j < oldydim; j++)
                 {
                     for (k = 0; k < 3; k++)
                     {
@@ -871,7 +860,7 @@ namespace SciFi
                 {
                     for (k = 0; k < 3; k++)
                     {
-                        if ((i < oxsize) && (j < oysize))
+                        if ((i < oldxdim) && (j < oldydim))
                         {
                             backc[i, j, k] = oldbackc[i, j, k];
                         }
@@ -880,7 +869,7 @@ namespace SciFi
                             backc[i, j, k] = 0;
                         }
                     }
-                    if ((i < oxsize) && (j < oysize))
+                    if ((i < oldxdim) && (j < oldydim))
                     {
                         chr[i, j] = oldchr[i, j];
                     }
@@ -1105,7 +1094,7 @@ namespace SciFi
             {
                 if (DialogOpen == false)
                 {
-                    vmx = (int)(((double)e.X / (double)xfspacing) * (double)zoomx);
+                    vmx = (int)(e.X / (double)xfspacing * zoomx);
                     vmy = e.Y * zoomy / yspacing;
                     ClickHandler(e);
                 }
@@ -1114,7 +1103,7 @@ namespace SciFi
             {
                 if (DialogOpen == false)
                 {
-                    vmx = (int)(((double)e.X / (double)xfspacing) * (double)zoomx);
+                    vmx = (int)(e.X / (double)xfspacing * zoomx);
                     vmy = e.Y * zoomy / yspacing;
                     ClickHandler(e);
 
@@ -1436,11 +1425,9 @@ namespace SciFi
         public void RenderTextBox(SpecTextBox tb)
         {
             int i;
-            int k, l, m;
-            int xr = tb.height - 3;
-            float xa = tb.currentbottomline;
-            float xq = tb.currentoutputline;
-            m = (int)((xa / xq) * xr);
+            int k, l, thumbrow;
+            int lastbarrow = tb.height - 3;
+            thumbrow = (int)((float)tb.currentbottomline / tb.currentoutputline * lastbarrow);
             string str = string.Empty;
             
             for (k = 0; k < tb.width; k++)
@@ -1462,9 +1449,9 @@ namespace SciFi
             // The scrollbar column sits at xloc + width, just right of the text.
             WriteChar(tb.xloc + tb.width, tb.yloc, chars[12], 1, 1, 1);
             WriteChar(tb.xloc + tb.width, tb.yloc + tb.height - 1, chars[14], 1, 1, 1);
-            for (i = 0; i <= xr; i++)
+            for (i = 0; i <= lastbarrow; i++)
             {
-                if ((i == m) || ((i == xr) && (tb.currentbottomline >= tb.currentoutputline)))
+                if ((i == thumbrow) || ((i == lastbarrow) && (tb.currentbottomline >= tb.currentoutputline)))
                 {
                     WriteChar(tb.xloc + tb.width, tb.yloc + i + 1, chars[177], 1, 1, 1);
                 }
@@ -1536,15 +1523,13 @@ namespace SciFi
         }
         public void IdentityMatrix(ref RawMatrix3x2 mtx)
         {
-            RawMatrix3x2 qq;
-            qq = new RawMatrix3x2();
-            qq.M11 = 1.0f;
-            qq.M12 = 0;
-            qq.M21 = 0;
-            qq.M22 = 1.0f;
-            qq.M31 = 0;
-            qq.M32 = 0;
-            mtx = qq;
+            mtx = new RawMatrix3x2();
+            mtx.M11 = 1.0f;
+            mtx.M12 = 0;
+            mtx.M21 = 0;
+            mtx.M22 = 1.0f;
+            mtx.M31 = 0;
+            mtx.M32 = 0;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace SciFi
         /// </summary>
         public void SeekToBar(int barval)
         {
-            float val = (float)currentoutputline / (float)(height - 3);
+            float val = (float)currentoutputline / (height - 3);
             val *= barval - 1;
 
             currentbottomline = (int)val;
