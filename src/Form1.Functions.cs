@@ -117,7 +117,7 @@ namespace SciFi
             Font textfont;
             SolidBrush textbrush;
             RectangleF textRectangle = new RectangleF(0, 0, 32, 32);
-            StringFormat m;
+            StringFormat format;
             Color col;
             if (sel == true)
             {
@@ -127,9 +127,9 @@ namespace SciFi
             {
                 col = Color.Gray;
             }
-            m = new StringFormat();
-            m.Alignment = StringAlignment.Near;
-            m.LineAlignment = StringAlignment.Near;
+            format = new StringFormat();
+            format.Alignment = StringAlignment.Near;
+            format.LineAlignment = StringAlignment.Near;
             Bitmap temp = new Bitmap(32, 32);
             Graphics gr = Graphics.FromImage(temp);
             gr.Clear(col);
@@ -138,11 +138,11 @@ namespace SciFi
             gr.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixel;
             textbrush = new SolidBrush(Color.Black);
             textfont = new Font(fontname, fontsize);
-            gr.DrawString(chars[which].ToString(), textfont, textbrush, textRectangle, m);
+            gr.DrawString(chars[which].ToString(), textfont, textbrush, textRectangle, format);
             gr.Dispose();
             textfont.Dispose();
             textbrush.Dispose();
-            m.Dispose();
+            format.Dispose();
             return temp;
         }
         /// <summary>
@@ -196,7 +196,7 @@ namespace SciFi
         private void ColorBox_MouseClick(Object sender, MouseEventArgs e)
         {
             PictureBox cb = (PictureBox)sender;
-            int G = int.Parse(cb.Tag.ToString());
+            int boxindex = int.Parse(cb.Tag.ToString());
             if (e.Button == MouseButtons.Right)
             {
                 //Right click will pop-up a dialog window asking you the color values of the one you selected
@@ -206,22 +206,22 @@ namespace SciFi
                 DialogOpen = true;
                 if (MyDialog.ShowDialog() == DialogResult.OK)
                 {
-                    cboxc[G] = MyDialog.Color;
-                    RGBColorToPenColor(cboxc[G]);
+                    cboxc[boxindex] = MyDialog.Color;
+                    RGBColorToPenColor(cboxc[boxindex]);
                     // The old box is repainted unselected before selcolor changes. Swapping these
                     // two steps would leave the border on the old box.
                     colorbox[selcolor].Image = UpdateColorBox(cboxc[selcolor], false);
-                    selcolor = G;
-                    cb.Image = UpdateColorBox(cboxc[G], true);
+                    selcolor = boxindex;
+                    cb.Image = UpdateColorBox(cboxc[boxindex], true);
                 }
                 DialogOpen = false;
             }
             else
             {
                 colorbox[selcolor].Image = UpdateColorBox(cboxc[selcolor], false);
-                selcolor = G;
-                RGBColorToPenColor(cboxc[G]);
-                cb.Image = UpdateColorBox(cboxc[G], true);
+                selcolor = boxindex;
+                RGBColorToPenColor(cboxc[boxindex]);
+                cb.Image = UpdateColorBox(cboxc[boxindex], true);
             }
         }
         /// <summary>
@@ -231,30 +231,30 @@ namespace SciFi
         private void CharBox_MouseClick(Object sender, MouseEventArgs e)
         {
             PictureBox cb = (PictureBox)sender;
-            int G = int.Parse(cb.Tag.ToString());
+            int boxindex = int.Parse(cb.Tag.ToString());
 
             if (e.Button == MouseButtons.Right)
             {
                 //Right clicking a character box increments the ascii value of the character in that box
-                if (chboxc[G] >= charboxnum)
+                if (chboxc[boxindex] >= charboxnum)
                 {
-                    chboxc[G] = 1;
+                    chboxc[boxindex] = 1;
                 }
                 else
                 {
-                    chboxc[G] = chboxc[G] + 1;
+                    chboxc[boxindex] = chboxc[boxindex] + 1;
                 }
                 // Same order as for color boxes: the old box is unmarked before selchar moves.
                 charbox[selchar].Image = CharsToBitmap(chboxc[selchar], false);
-                selchar = G;
-                cb.Image = CharsToBitmap(chboxc[G], true);
+                selchar = boxindex;
+                cb.Image = CharsToBitmap(chboxc[boxindex], true);
 
             }
             else
             {
                 charbox[selchar].Image = CharsToBitmap(chboxc[selchar], false);
-                selchar = G;
-                cb.Image = CharsToBitmap(chboxc[G], true);
+                selchar = boxindex;
+                cb.Image = CharsToBitmap(chboxc[boxindex], true);
             }
         }
         /// <summary>
@@ -637,9 +637,9 @@ namespace SciFi
         private void BuildBrushArray()
         {
             int i, j;
-            bool d;
-            d = renderingsuspended;
-            if (d == false)
+            bool alreadysuspended;
+            alreadysuspended = renderingsuspended;
+            if (alreadysuspended == false)
             {
                 while (nowrendering == true)
                 {
@@ -665,7 +665,7 @@ namespace SciFi
                 }
             }
 
-            if (d == false)
+            if (alreadysuspended == false)
             {
                 renderingsuspended = false;
             }
@@ -793,13 +793,13 @@ namespace SciFi
         private void button5_Click(object sender, EventArgs e)
         {
             //Open the options button
-            DialogResult MyDialog;
+            DialogResult result;
             // The fields are filled first so the dialog opens on the current settings. Values come
             // back only on OK.
             frm2.UpdateFields(cursorcode, cursoroutcode, LoadBlank, RevMouseButtons);
             DialogOpen = true;
-            MyDialog = frm2.ShowDialog(this);
-            if (MyDialog == DialogResult.OK)
+            result = frm2.ShowDialog(this);
+            if (result == DialogResult.OK)
             {
                 cursorcode = frm2.curtemp;
                 cursoroutcode = frm2.curouttemp;
@@ -959,30 +959,30 @@ namespace SciFi
         private void BuildCharArray()
         {
             int i;
-            int[] temp;
-            char[] stemp = new char[256];
-            temp = dbs.RetrieveIntTable(fulldbname, "TextChars", "Symbol");
+            int[] symbols;
+            char[] newchars = new char[256];
+            symbols = dbs.RetrieveIntTable(fulldbname, "TextChars", "Symbol");
             if ((dbs.errorcondition == ""))
             {
                 for (i = 0; i < charboxnum; i++)
                 {
-                    if (temp.Length >= (i + 1))
+                    if (symbols.Length >= (i + 1))
                     {
-                        stemp[i + 1] = (char)temp[i];
+                        newchars[i + 1] = (char)symbols[i];
                     }
                     else
                     {
-                        stemp[i + 1] = '\0';
+                        newchars[i + 1] = '\0';
                     }
                 }
-                stemp[charboxnum] = '\0';
-                chars = new string(stemp);
+                newchars[charboxnum] = '\0';
+                chars = new string(newchars);
                 for (i = 1; i < 256; i++)
                 {
-                    Bitmap temp3 = CharsToBitmap(i, false);
+                    Bitmap boxbitmap = CharsToBitmap(i, false);
                     // Crops a 12 by 24 glyph cell at (4, 1) out of each 32 by 32 box. Clone gives
                     // each crop its own bitmap.
-                    charbmp[i] = (Bitmap)temp3.Clone(new Rectangle(4, 1, 12, 24), temp3.PixelFormat);
+                    charbmp[i] = (Bitmap)boxbitmap.Clone(new Rectangle(4, 1, 12, 24), boxbitmap.PixelFormat);
                 }
             }
         }
