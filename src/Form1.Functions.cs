@@ -1209,9 +1209,9 @@ namespace SciFi
                         var bigtextbrush = new SolidColorBrush(renderTarget,
                             new RawColor4((float)bigtextcolors[0], (float)bigtextcolors[1], (float)bigtextcolors[2], 255.0f));
                         renderTarget.DrawText(bigtextstring, BigtextFormat, new RawRectangleF(bigtextx1, bigtexty1
-                            , 800.0f, 500.0f), bigtextbrush, DrawTextOptions.Clip); //Hardcoded location for this title screen
+                            , pixelx, 500.0f), bigtextbrush, DrawTextOptions.Clip); //Hardcoded location for this title screen
                         renderTarget.DrawText(bigtextstring2, BigtextFormat, new RawRectangleF(bigtextx2, bigtexty2
-                            , 800.0f, 500.0f), bigtextbrush, DrawTextOptions.Clip);
+                            , pixelx, 500.0f), bigtextbrush, DrawTextOptions.Clip);
                         bigtextbrush.Dispose();
                         bigtextrem = bigtextrem - 1;
                     }

@@ -78,8 +78,8 @@ namespace SciFi
         /// ChangeZoomFactor sets this to 19, 18 or 16 for zoom 1, 2 and 3. The mouse row mapping
         /// reads it too.
         /// </summary>
-        public int yspacing = 19; //Current character spacing between rows
-        public int xspacing = 8;  //Current character spacing between columns
+        public int yspacing = dyspacing; //Current character spacing between rows
+        public int xspacing = dxspacing;  //Current character spacing between columns
         private const string fontname = "Consolas";  //The font name for the artwork editor
         private const string bigfontname = "Biondi"; //Wherever large text appears (such as on the title screen) this font is used
         private const int basedpi = 96; //Display dpi setting.  Sometimes this changes when you move the window to a different monitor
